@@ -12,8 +12,8 @@ namespace Printers
     public class Printers
     {
         /// <summary>
-        /// Only set by the three-argument constructor. The error paths and buscarImpresora read it,
-        /// so the other constructors leave those paths to throw NullReferenceException.
+        /// Only set by the three-argument constructor; buscarImpresora reads it, so the comanda's
+        /// routing by area needs that constructor.
         /// </summary>
         private Configuracion.Dispositivos dis;
         private Configuracion.ImpresoraTicket impSeleccionada { get; set; }
@@ -167,8 +167,8 @@ namespace Printers
                 }
             }
             else {
-                Console.WriteLine("Ha ocurrido un errror al Consultar Web Service en " + dis.ambiente);
-                AutoClosingMessageBox.Show("Ha ocurrido un errror al Consultar Web Service en " + dis.ambiente + ".", "", 2000, MessageBoxButtons.OK);
+                Console.WriteLine("Ha ocurrido un errror al Consultar Web Service en " + ambiente);
+                AutoClosingMessageBox.Show("Ha ocurrido un errror al Consultar Web Service en " + ambiente + ".", "", 2000, MessageBoxButtons.OK);
             }
 
             return null;
@@ -239,14 +239,14 @@ namespace Printers
                     return jsonRes;
                 }
                 else {
-                    Console.WriteLine("Ha ocurrido un errror al Consultar Web Service en " + dis.ambiente + "\n\n============================\n\n");
-                    AutoClosingMessageBox.Show("Ha ocurrido un errror al Consultar Web Service en " + dis.ambiente + ". " + url, "", 2000, MessageBoxButtons.OK);
+                    Console.WriteLine("Ha ocurrido un errror al Consultar Web Service en " + ambiente + "\n\n============================\n\n");
+                    AutoClosingMessageBox.Show("Ha ocurrido un errror al Consultar Web Service en " + ambiente + ". " + url, "", 2000, MessageBoxButtons.OK);
                     return null;
                 }
             }
             catch (Exception exc) {
-                Console.WriteLine("Ha ocurrido un errror al Consultar Web Service en " + dis.ambiente + "\n\n============================\n\n"+exc);
-                AutoClosingMessageBox.Show("Ha ocurrido un errror al Consultar Web Service en " + dis.ambiente + ". " + url, "", 2000, MessageBoxButtons.OK);
+                Console.WriteLine("Ha ocurrido un errror al Consultar Web Service en " + ambiente + "\n\n============================\n\n"+exc);
+                AutoClosingMessageBox.Show("Ha ocurrido un errror al Consultar Web Service en " + ambiente + ". " + url, "", 2000, MessageBoxButtons.OK);
                 return null;
             }
         }
