@@ -15,7 +15,7 @@ if ! grep -q "^FileDevice Yes" /etc/cups/cups-files.conf; then
     echo "FileDevice Yes" >> /etc/cups/cups-files.conf
     pkill -x cupsd && sleep 1
 fi
-pgrep -x cupsd >/dev/null || cupsd
+lpstat -r 2>/dev/null | grep -q "is running" || cupsd
 for i in 1 2 3 4 5 6 7 8 9 10; do lpstat -r 2>/dev/null | grep -q "is running" && break; sleep 1; done
 for cola in CAJA PRUEBA; do
     lpadmin -p $cola -E -v file:///dev/null
