@@ -12,8 +12,8 @@ namespace Printers
     public class Printers
     {
         /// <summary>
-        /// Only set by the three-argument constructor; buscarImpresora reads it, so the comanda's
-        /// routing by area needs that constructor.
+        /// Only set by the three-argument constructor; without it buscarImpresora finds no printer, so
+        /// the comanda's routing by area needs that constructor.
         /// </summary>
         private Configuracion.Dispositivos dis;
         private Configuracion.ImpresoraTicket impSeleccionada { get; set; }
@@ -258,6 +258,7 @@ namespace Printers
         public Configuracion.ImpresoraTicket buscarImpresora(string documentoSolicitado) {
             documentoSolicitado = documentoSolicitado.Replace("IMPRESION_", "");
 
+            if (dis != null)
             foreach (Configuracion.ImpresoraTicket dato in dis.impresorasTicket) {
                 if (dato.nombreDocumento.Equals(documentoSolicitado))
                 {

@@ -91,6 +91,7 @@ public class PrintersTests
         File.Delete("T.prn");
         Assert.Equal("", ticket("COMANDA_BARRA", () => comanda("2")));
         Assert.False(File.Exists("T.prn"));
+        Assert.Equal("", ticket("T", () => new Printers.Printers(impresora("T"), ambiente).comanda("2", "/ventas/", "IMPRESION_COMANDA")));
     }
 
     [Fact]
@@ -101,14 +102,15 @@ public class PrintersTests
         Assert.Contains("^FD7861234500028^FS^FO30,180^A0N,36,36^FD$ 12.00^FS^PQ1^XZ", t);
     }
 
-    // Not a number, a number the service does not hold (its 404 page), a service that does not answer.
+    // Not a number, a number the service does not hold (its 404 page), a service that does not answer,
+    // an environment that is no URL.
     [Theory]
-    [InlineData("abc", 0)]
-    [InlineData("99", 0)]
-    [InlineData("1", 9)]
-    public void ErrorDelServicioNoImprimeNada(string numero, int puerto) {
-        string servicio = puerto == 0 ? ambiente : new UriBuilder(ambiente) { Port = puerto }.Uri.ToString();
-        Assert.Equal("", ticket("T", () => new Printers.Printers(impresora("T"), servicio).preticket(numero, "/ventas/")));
+    [InlineData("abc", null)]
+    [InlineData("99", null)]
+    [InlineData("1", "http://127.0.0.1:9")]
+    [InlineData("1", "sin servicio")]
+    public void ErrorDelServicioNoImprimeNada(string numero, string servicio) {
+        Assert.Equal("", ticket("T", () => new Printers.Printers(impresora("T"), servicio ?? ambiente).preticket(numero, "/ventas/")));
     }
 
     [Fact]
