@@ -285,8 +285,8 @@ namespace Printers
             try
             {
                 var contenidoJson = consultarWebService(dato, url, ambiente, programa);
-                var utils = new Etiquetas();
-                utils.imprimirEtiquetas(contenidoJson, impNombre);
+                var etiquetas = new Etiquetas();
+                etiquetas.imprimirEtiquetas(contenidoJson, impNombre);
             }
             catch (Exception exc) {
                 Console.WriteLine("Ha ocurrido un errror al imprimir las Etiquetas" + exc);
