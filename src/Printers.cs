@@ -157,8 +157,7 @@ namespace Printers
             {
                 try
                 {
-                    dynamic parsedJson = Newtonsoft.Json.JsonConvert.DeserializeObject(json);
-                    return parsedJson;
+                    return Newtonsoft.Json.JsonConvert.DeserializeObject(json);
                 }
                 catch (Exception err)
                 {
