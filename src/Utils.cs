@@ -22,7 +22,7 @@ namespace Utils
         private int altura;
         private StringBuilder texto = new StringBuilder();
 
-        // Copies are the callers' loop and the form's rows its formatter's.
+        // copias and numeroLineas are not used here: the callers print each copy, and the formatter fills the form's rows.
         public void abrirImpresora(string nombre, int _caracteres, int copias, int _altura, int fuente, int interlineado, int numeroLineas) {
             nombreImpresora = nombre;
             caracteres = _caracteres;
